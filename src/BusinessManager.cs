@@ -803,6 +803,7 @@ public class BusinessManager : MonoBehaviour
 	public void HandleInterstitialClosed(object sender, EventArgs args)
 	{
 		RequestInterstitial();
+		interstitial.OnAdClosed += HandleInterstitialClosed;
 	}
 	#endregion
 }

@@ -1,0 +1,4 @@
+public class EnterLevelAlertView : AnimationAlertView
+{
+    public int levelId;
+}
