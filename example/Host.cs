@@ -24,33 +24,39 @@ public static class Host
         Run(2f);
         string line;
         while ((line = Console.ReadLine()) != null)
+            Execute(line);
+    }
+
+    /// <summary>Runs one input line; false when a tap does not reach its object.</summary>
+    public static bool Execute(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+            return true;
+        Console.WriteLine("> " + line);
+        bool reached = true;
+        try
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#"))
-                continue;
-            Console.WriteLine("> " + line);
-            try
+            if (words[0] == "wait")
             {
-                if (words[0] == "wait")
-                {
-                    Run(float.Parse(words[1]));
-                    continue;
-                }
-                if (words[0] == "key")
-                    Input.PressKey(Enum.Parse<KeyCode>(words[1]));
-                else if (words[0] == "load")
-                    SceneManager.LoadScene(words[1], words.Length > 2 && words[2] == "additive" ? LoadSceneMode.Additive : LoadSceneMode.Single);
-                else if (words[0] == "unload")
-                    SceneManager.UnloadSceneAsync(words[1]);
-                else
-                    Tap.Send(words[0], words[1], words.Length > 2 ? words[2] : null);
+                Run(float.Parse(words[1]));
+                return true;
             }
-            catch (Exception e)
-            {
-                Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
-            }
-            Run(0.5f);
+            if (words[0] == "key")
+                Input.PressKey(Enum.Parse<KeyCode>(words[1]));
+            else if (words[0] == "load")
+                SceneManager.LoadScene(words[1], words.ElementAtOrDefault(2) == "additive" ? LoadSceneMode.Additive : LoadSceneMode.Single);
+            else if (words[0] == "unload")
+                SceneManager.UnloadSceneAsync(words[1]);
+            else
+                reached = Tap.Send(words[0], words[1], words.ElementAtOrDefault(2));
         }
+        catch (Exception e)
+        {
+            Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
+        }
+        Run(0.5f);
+        return reached;
     }
 
     /// <summary>Registers the editor-made scenes and the prefabs of the "prefabs" bundle.</summary>

@@ -43,9 +43,10 @@ public class LocalUser : User, IUpdateSchedulable
     /// <summary>With no archive the player starts with full lives.</summary>
     public void LoadArchive()
     {
-        life = LobbyMeta.maxLife;
         if (File.Exists(ArchivePath))
             Decode(JsonMapper.ToObject(File.ReadAllText(ArchivePath)));
+        else
+            life = LobbyMeta.maxLife;
 
         UpdateManager.ScheduleUpdate(this);
     }

@@ -15,10 +15,7 @@ public class AndroidIABService : MonoBehaviour
 	public ProductInfoReceivedCallback kProductInfoReceivedCallback;
 	public ProductInfoFailCallback kProductInfoFailCallback;
 
-	public void Init()
-	{
-		Debug.Log("[Billing] connected");
-	}
+	public void Init() => Debug.Log("[Billing] connected");
 
 	public void Pay(string productId)
 	{

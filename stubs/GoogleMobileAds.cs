@@ -9,10 +9,7 @@ namespace GoogleMobileAds.Api
 	{
 		public class Builder
 		{
-			public AdRequest Build()
-			{
-				return new AdRequest();
-			}
+			public AdRequest Build() => new AdRequest();
 		}
 	}
 
@@ -33,20 +30,11 @@ namespace GoogleMobileAds.Api
 		readonly string _adUnitId;
 		bool _loaded;
 
-		public InterstitialAd(string adUnitId)
-		{
-			_adUnitId = adUnitId;
-		}
+		public InterstitialAd(string adUnitId) => _adUnitId = adUnitId;
 
-		public void LoadAd(AdRequest request)
-		{
-			_loaded = true;
-		}
+		public void LoadAd(AdRequest request) => _loaded = true;
 
-		public bool IsLoaded()
-		{
-			return _loaded;
-		}
+		public bool IsLoaded() => _loaded;
 
 		public void Show()
 		{
@@ -55,10 +43,7 @@ namespace GoogleMobileAds.Api
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 
-		public void Destroy()
-		{
-			_loaded = false;
-		}
+		public void Destroy() => _loaded = false;
 	}
 
 	public class RewardBasedVideoAd
@@ -77,10 +62,7 @@ namespace GoogleMobileAds.Api
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
-		public bool IsLoaded()
-		{
-			return _adUnitId != null;
-		}
+		public bool IsLoaded() => _adUnitId != null;
 
 		/// <summary>The player watches it to the end: rewarded, then closed.</summary>
 		public void Show()

@@ -19,15 +19,9 @@ namespace cn.sharesdk.unity3d
 		internal string imagePath;
 		internal int shareType;
 
-		public void SetImagePath(string path)
-		{
-			imagePath = path;
-		}
+		public void SetImagePath(string path) => imagePath = path;
 
-		public void SetShareType(int type)
-		{
-			shareType = type;
-		}
+		public void SetShareType(int type) => shareType = type;
 	}
 
 	public class ShareSDK : MonoBehaviour
@@ -49,9 +43,6 @@ namespace cn.sharesdk.unity3d
 
 	public static class MiniJSON
 	{
-		public static string jsonEncode(object json)
-		{
-			return JsonMapper.ToJson(json);
-		}
+		public static string jsonEncode(object json) => JsonMapper.ToJson(json);
 	}
 }

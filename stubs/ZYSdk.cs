@@ -30,15 +30,9 @@ public class ZYTools : MonoBehaviour
 			kOnGetParamBack(json);
 	}
 
-	public void InitAdsdk()
-	{
-		Debug.Log("[ZYTools] ad sdk ready");
-	}
+	public void InitAdsdk() => Debug.Log("[ZYTools] ad sdk ready");
 
-	public string GetParamOf(string key)
-	{
-		return _params != null && _params.TryGetValue(key, out var value) ? value : "";
-	}
+	public string GetParamOf(string key) => _params != null && _params.TryGetValue(key, out var value) ? value : "";
 
 	public void ShowAdCircle() { Debug.Log("[ZYTools] ad circle shown"); }
 	public void HideAdCircle() { Debug.Log("[ZYTools] ad circle hidden"); }
@@ -48,10 +42,7 @@ public class ZYTools : MonoBehaviour
 	public void ReviewPort() { Debug.Log("[ZYTools] review port opened"); }
 
 	/// <summary>Rating needs the store, which answers once the parameters have arrived.</summary>
-	public bool IsCanRate()
-	{
-		return _params != null;
-	}
+	public bool IsCanRate() => _params != null;
 
 	/// <summary>The player rates, so the rate block is raised.</summary>
 	public void RateWithTip(string title, string message, string yes, string no, string success)
@@ -91,15 +82,9 @@ public class ZYAdAggregate : MonoBehaviour
 			kRefreshRemoteConfigSucccessEvent();
 	}
 
-	public void InitInterstitial(string zoneName)
-	{
-		InitZone(zoneName, ZYAGAdZoneType.Interstitial);
-	}
+	public void InitInterstitial(string zoneName) => InitZone(zoneName, ZYAGAdZoneType.Interstitial);
 
-	public void InitVideo(string zoneName)
-	{
-		InitZone(zoneName, ZYAGAdZoneType.Video);
-	}
+	public void InitVideo(string zoneName) => InitZone(zoneName, ZYAGAdZoneType.Video);
 
 	void InitZone(string zoneName, ZYAGAdZoneType zoneType)
 	{
@@ -111,8 +96,5 @@ public class ZYAdAggregate : MonoBehaviour
 
 public static class ZYFeedback
 {
-	public static void ShowFeedback()
-	{
-		Debug.Log("[ZYFeedback] feedback page shown");
-	}
+	public static void ShowFeedback() => Debug.Log("[ZYFeedback] feedback page shown");
 }

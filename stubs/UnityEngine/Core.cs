@@ -16,10 +16,7 @@ namespace UnityEngine
 		static readonly List<Object> _pendingDestroy = new List<Object>();
 
 		/// <summary>Destroyed at the end of the frame, as Unity does.</summary>
-		public static void Destroy(Object obj)
-		{
-			_pendingDestroy.Add(obj);
-		}
+		public static void Destroy(Object obj) => _pendingDestroy.Add(obj);
 
 		public static void DestroyImmediate(Object obj)
 		{
@@ -90,8 +87,8 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public bool activeSelf { get; private set; } = true;
-		public bool activeInHierarchy { get { return activeSelf && (parent == null || parent.activeInHierarchy); } }
-		public Transform transform { get { return (Transform)components[0]; } }
+		public bool activeInHierarchy => activeSelf && (parent == null || parent.activeInHierarchy);
+		public Transform transform => (Transform)components[0];
 
 		GameObject() { }
 
@@ -196,17 +193,14 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
+		public Transform transform => gameObject.transform;
 
 		public T GetComponent<T>() where T : class
 		{
 			return gameObject.GetComponent<T>();
 		}
 
-		internal virtual void DestroyComponent()
-		{
-			gameObject.components.Remove(this);
-		}
+		internal virtual void DestroyComponent() => gameObject.components.Remove(this);
 	}
 
 	public class Transform : Component
@@ -225,10 +219,7 @@ namespace UnityEngine
 			parent.gameObject.children.Add(go);
 		}
 
-		public Transform Find(string name)
-		{
-			return gameObject.children.FirstOrDefault(c => c.name == name)?.transform;
-		}
+		public Transform Find(string name) => gameObject.children.FirstOrDefault(c => c.name == name)?.transform;
 	}
 
 	/// <summary>Sends Unity's messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy).</summary>
@@ -303,10 +294,7 @@ namespace UnityEngine
 	{
 		readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
+		public static void print(object message) => Debug.Log(message);
 
 		/// <summary>Runs the routine up to its first yield now, the rest in later frames.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -395,16 +383,13 @@ namespace UnityEngine
 	{
 		internal readonly float seconds;
 
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
-		}
+		public WaitForSeconds(float seconds) => this.seconds = seconds;
 	}
 
 	public static class Time
 	{
 		public static double timeAsDouble { get; private set; }
-		public static float time { get { return (float)timeAsDouble; } }
+		public static float time => (float)timeAsDouble;
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; private set; }
 

@@ -14,47 +14,30 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 
-		public Vector3(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
+		public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
-		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one => new Vector3(1, 1, 1);
+		public static Vector3 zero => new Vector3(0, 0, 0);
 
-		public static Vector3 operator *(Vector3 v, float f) { return new Vector3(v.x * f, v.y * f, v.z * f); }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 	}
 
 	public struct Rect
 	{
 		public float x, y, width, height;
 
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
+		public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		public static bool isDebugBuild => false;
 
-		public static void Log(object message)
-		{
-			Console.Out.WriteLine(message);
-		}
+		public static void Log(object message) => Console.Out.WriteLine(message);
 
-		public static void LogError(object message)
-		{
-			Console.Out.WriteLine("Error: " + message);
-		}
+		public static void LogError(object message) => Console.Out.WriteLine("Error: " + message);
 	}
 
 	public enum RuntimePlatform { Android, IPhonePlayer }
@@ -64,51 +47,40 @@ namespace UnityEngine
 	/// <summary>The player on an Android device, never the editor. The paths may be set by a test.</summary>
 	public static class Application
 	{
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string version { get { return "1.0"; } }
-		public static string identifier { get { return "com.example.game"; } }
+		public static bool isEditor => false;
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static string version => "1.0";
+		public static string identifier => "com.example.game";
 		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), identifier);
 		public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static SystemLanguage systemLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.ChineseSimplified
 			: CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
 	}
 
-	/// <summary>
-	/// The device's Java side, for the calls that read the installed package's versionCode.
-	/// </summary>
+	/// <summary>The device's Java side, answering the calls that read the package's versionCode.</summary>
 	public class AndroidJavaObject
 	{
 		/// <summary>The installed package's versionCode (a stand-in setting).</summary>
 		public static int versionCode = 1;
+		static readonly Dictionary<string, string> _answers = new Dictionary<string, string>
+		{
+			{ "com.unity3d.player.UnityPlayer.currentActivity", "android.app.Activity" },
+			{ "android.app.Activity.getPackageManager", "android.content.pm.PackageManager" },
+			{ "android.content.pm.PackageManager.getPackageInfo", "android.content.pm.PackageInfo" },
+		};
 		readonly string _className;
 
-		public AndroidJavaObject(string className)
-		{
-			_className = className;
-		}
+		public AndroidJavaObject(string className) => _className = className;
 
-		public T GetStatic<T>(string fieldName)
-		{
-			if (_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity")
-				return (T)(object)new AndroidJavaObject("android.app.Activity");
-			throw new InvalidOperationException("no static field " + _className + "." + fieldName);
-		}
+		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName);
+		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName);
+		public T Get<T>(string fieldName) => Answer<T>(fieldName);
 
-		public T Call<T>(string methodName, params object[] args)
+		T Answer<T>(string member)
 		{
-			if (_className == "android.app.Activity" && methodName == "getPackageManager")
-				return (T)(object)new AndroidJavaObject("android.content.pm.PackageManager");
-			if (_className == "android.content.pm.PackageManager" && methodName == "getPackageInfo" && (string)args[0] == Application.identifier)
-				return (T)(object)new AndroidJavaObject("android.content.pm.PackageInfo");
-			throw new InvalidOperationException("no method " + _className + "." + methodName);
-		}
-
-		public T Get<T>(string fieldName)
-		{
-			if (_className == "android.content.pm.PackageInfo" && fieldName == "versionCode")
+			if (_className == "android.content.pm.PackageInfo" && member == "versionCode")
 				return (T)(object)versionCode;
-			throw new InvalidOperationException("no field " + _className + "." + fieldName);
+			return (T)(object)new AndroidJavaObject(_answers[_className + "." + member]);
 		}
 	}
 
@@ -138,21 +110,12 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return _keysDown.Contains(key);
-		}
+		public static bool GetKeyDown(KeyCode key) => _keysDown.Contains(key);
 
 		/// <summary>The host presses a key; it counts as down for the next frame.</summary>
-		public static void PressKey(KeyCode key)
-		{
-			_keysDown.Add(key);
-		}
+		public static void PressKey(KeyCode key) => _keysDown.Add(key);
 
-		internal static void EndFrame()
-		{
-			_keysDown.Clear();
-		}
+		internal static void EndFrame() => _keysDown.Clear();
 	}
 
 	public static class Screen
@@ -187,10 +150,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The stand-in renders nothing, so the screen read is blank.</summary>
-		public void ReadPixels(Rect source, int destX, int destY)
-		{
-			Array.Clear(_pixels, 0, _pixels.Length);
-		}
+		public void ReadPixels(Rect source, int destX, int destY) => Array.Clear(_pixels, 0, _pixels.Length);
 
 		public byte[] EncodeToPNG()
 		{
@@ -205,22 +165,13 @@ namespace UnityEngine
 	/// <summary>Kept in a file under persistentDataPath.</summary>
 	public static class PlayerPrefs
 	{
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-		static Dictionary<string, string> Read()
-		{
-			return File.Exists(FilePath) ? JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
-		}
+		static Dictionary<string, string> Read() => File.Exists(FilePath) ? JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 
-		public static string GetString(string key, string defaultValue)
-		{
-			return Read().TryGetValue(key, out var value) ? value : defaultValue;
-		}
+		public static string GetString(string key, string defaultValue) => Read().TryGetValue(key, out var value) ? value : defaultValue;
 
-		public static int GetInt(string key, int defaultValue)
-		{
-			return int.Parse(GetString(key, defaultValue.ToString()));
-		}
+		public static int GetInt(string key, int defaultValue) => int.Parse(GetString(key, defaultValue.ToString()));
 
 		public static void SetString(string key, string value)
 		{
@@ -230,10 +181,7 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, JsonMapper.ToJson(values));
 		}
 
-		public static void SetInt(string key, int value)
-		{
-			SetString(key, value.ToString());
-		}
+		public static void SetInt(string key, int value) => SetString(key, value.ToString());
 	}
 
 	/// <summary>Answers from the assets that the host registered for the bundles.</summary>
@@ -241,10 +189,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> _registered = new Dictionary<string, Object>();
 
-		public static void Register(string bundleName, string assetName, Object asset)
-		{
-			_registered[bundleName + "/" + assetName] = asset;
-		}
+		public static void Register(string bundleName, string assetName, Object asset) => _registered[bundleName + "/" + assetName] = asset;
 
 		public static AssetBundle LoadFromFile(string path)
 		{
@@ -261,10 +206,7 @@ namespace UnityEngine
 			return _registered.TryGetValue(this.name + "/" + name, out var asset) ? asset as T : null;
 		}
 
-		internal static Object FindAsset(string name)
-		{
-			return _registered.Where(pair => pair.Key.EndsWith("/" + name)).Select(pair => pair.Value).FirstOrDefault();
-		}
+		internal static Object FindAsset(string name) => _registered.Where(pair => pair.Key.EndsWith("/" + name)).Select(pair => pair.Value).FirstOrDefault();
 	}
 
 	public static class Resources

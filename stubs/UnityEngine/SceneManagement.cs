@@ -28,15 +28,9 @@ namespace UnityEngine.SceneManagement
 		internal static readonly Scene dontDestroyOnLoad = new Scene { name = "DontDestroyOnLoad", isLoaded = true };
 
 		/// <summary>The host registers how each scene is built.</summary>
-		public static void RegisterScene(string name, Action builder)
-		{
-			_builders[name] = builder;
-		}
+		public static void RegisterScene(string name, Action builder) => _builders[name] = builder;
 
-		public static Scene GetActiveScene()
-		{
-			return _activeScene;
-		}
+		public static Scene GetActiveScene() => _activeScene;
 
 		/// <summary>As in Unity, the scene is in place at the start of the next frame.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -44,10 +38,7 @@ namespace UnityEngine.SceneManagement
 			_pending.Add(() => Load(sceneName, mode));
 		}
 
-		public static void UnloadSceneAsync(string sceneName)
-		{
-			_pending.Add(() => Unload(_scenes.First(s => s.name == sceneName)));
-		}
+		public static void UnloadSceneAsync(string sceneName) => _pending.Add(() => Unload(_scenes.First(s => s.name == sceneName)));
 
 		internal static void ApplyPending()
 		{
