@@ -21,7 +21,7 @@ public static class Host
     {
         Register();
         SceneManager.LoadScene("LoadingScene");
-        Run(2f);
+        Run(kFrameTime);
         string line;
         while ((line = Console.ReadLine()) != null)
             Execute(line);

@@ -55,7 +55,9 @@ namespace UnityEngine.EventSystems
 					&& (arity == 0 || typeof(IConvertible).IsAssignableFrom(m.GetParameters()[0].ParameterType)));
 				if (method != null)
 				{
-					method.Invoke(component, arity == 0 ? null : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
+					object result = method.Invoke(component, arity == 0 ? null : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
+					if (method.ReturnType != typeof(void))
+						Debug.Log(handler + ": " + result);
 					return true;
 				}
 			}
