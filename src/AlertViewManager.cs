@@ -17,6 +17,8 @@ public class AlertViewManager : Singleton<AlertViewManager>
 
     private readonly List<AnimationAlertView> _shownViews = new List<AnimationAlertView>();
 
+    #region Interface
+
     public AnimationAlertView GetAlertViewByName(string name)
     {
         return transform.Find(name).GetComponent<AnimationAlertView>();
@@ -58,4 +60,6 @@ public class AlertViewManager : Singleton<AlertViewManager>
     {
         return _shownViews.Count > 0 ? _shownViews[_shownViews.Count - 1] : null;
     }
+
+    #endregion
 }

@@ -40,6 +40,8 @@ public class LocalUser : User, IUpdateSchedulable
         get { return Path.Combine(Application.persistentDataPath, "archive.json"); }
     }
 
+    #region Archive
+
     /// <summary>With no archive the player starts with full lives.</summary>
     public void LoadArchive()
     {
@@ -58,6 +60,10 @@ public class LocalUser : User, IUpdateSchedulable
         Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(ArchivePath, jsonData.ToJson());
     }
+
+    #endregion
+
+    #region Interface
 
     /// <summary>A cost subtracts the count.</summary>
     public void ChangeGem(int count, bool isCost)
@@ -104,6 +110,10 @@ public class LocalUser : User, IUpdateSchedulable
         }
     }
 
+    #endregion
+
+    #region User
+
     protected override void Encode(JsonData jsonData)
     {
         base.Encode(jsonData);
@@ -126,4 +136,6 @@ public class LocalUser : User, IUpdateSchedulable
         if (keys.Contains("shop_offer_timer"))
             shopOfferInfo.offerTimer = (long)jsonData["shop_offer_timer"] > 0 ? new Timer { endTimeStamp = (long)jsonData["shop_offer_timer"] } : null;
     }
+
+    #endregion
 }
