@@ -35,10 +35,15 @@ namespace UnityEngine.SceneManagement
 		/// <summary>As in Unity, the scene is in place at the start of the next frame.</summary>
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
-			_pending.Add(() => Load(sceneName, mode));
+			var builder = _builders[sceneName];
+			_pending.Add(() => Load(sceneName, builder, mode));
 		}
 
-		public static void UnloadSceneAsync(string sceneName) => _pending.Add(() => Unload(_scenes.First(s => s.name == sceneName)));
+		public static void UnloadSceneAsync(string sceneName)
+		{
+			var scene = _scenes.First(s => s.name == sceneName);
+			_pending.Add(() => Unload(scene));
+		}
 
 		internal static void ApplyPending()
 		{
@@ -48,7 +53,7 @@ namespace UnityEngine.SceneManagement
 				action();
 		}
 
-		static void Load(string sceneName, LoadSceneMode mode)
+		static void Load(string sceneName, Action builder, LoadSceneMode mode)
 		{
 			if (mode == LoadSceneMode.Single)
 			{
@@ -57,7 +62,7 @@ namespace UnityEngine.SceneManagement
 			}
 			var scene = new Scene { name = sceneName };
 			building = scene;
-			_builders[sceneName]();
+			builder();
 			building = null;
 			_scenes.Add(scene);
 			scene.isLoaded = true;
