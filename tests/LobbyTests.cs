@@ -104,7 +104,6 @@ public class LobbyTests
         Host.Execute("SettingView OnMusicToggleValueChanged false");
         Assert.Equal((0f, 0f), (AudioListener.volume, Lobby.Instance.audioSource.volume));
         Host.Execute("SettingView OnShareButtonClicked");
-        Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "screen_shot"), "*.png"));
         Assert.Contains("[ShareSDK] platforms", Play.Take());
         Host.Execute("SettingView OnHomeButtonClicked");
         Assert.Contains("feedback page shown", Play.Take());

@@ -51,11 +51,4 @@ static class Play
     public static string ArchivePath => Path.Combine(Application.persistentDataPath, "archive.json");
 
     public static long Now(int seconds) => DateTimeOffset.UtcNow.ToUnixTimeSeconds() + seconds;
-
-    public static string TempFile(string text)
-    {
-        string path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "file.json");
-        File.WriteAllText(path, text);
-        return path;
-    }
 }

@@ -63,7 +63,8 @@ public class StartTests
         Assert.Contains("[ZYTools] big picture shown", log);
 
         // Remote switches are on only for "1".
-        string switchedOff = Play.TempFile("{\"launch_big_pic\": \"0\", \"gem_offer_enable\": \"true\"}");
+        string switchedOff = Path.Combine(Directory.CreateTempSubdirectory().FullName, "params.json");
+        File.WriteAllText(switchedOff, "{\"launch_big_pic\": \"0\", \"gem_offer_enable\": \"true\"}");
         Play.Start(() => ZYTools.paramsPath = switchedOff);
         Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain("big picture", Play.Take());
