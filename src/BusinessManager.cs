@@ -46,6 +46,7 @@ public class BusinessManager : MonoBehaviour
 	static private ShareSDK _shareSdk = null;
 	static private ZYAdAggregate aggregate;
 	static private bool _isInited = false;
+	private bool _didInit = false;
 	/// <summary>
 	/// Holds one pending message; a newer AdMob callback overwrites an unprocessed older one.
 	/// </summary>
@@ -136,7 +137,7 @@ public class BusinessManager : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		if(!_isInited)
+		if(!_didInit)
         {
 			return;
         }
@@ -285,6 +286,7 @@ public class BusinessManager : MonoBehaviour
 		RequestRewardedVideo();
 		interstitial.OnAdClosed += HandleInterstitialClosed;
 		_isInited = true;
+		_didInit = true;
     }
 
 	static void OnPaymentSuccess(string productId)
@@ -664,6 +666,7 @@ public class BusinessManager : MonoBehaviour
 		//保存截图
 		byte[] _data = tex.EncodeToPNG();
 		File.WriteAllBytes(filePath, _data);
+		Destroy(tex);
 
 		if (!_isInited)
 		{

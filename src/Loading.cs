@@ -185,6 +185,8 @@ public class Loading : Singleton<Loading>
 
     public void OnAnyWhereClicked()
     {
+        // One tap enters the lobby; later taps no longer reach the Loading object.
+        GetComponent<NonDrawingGraphic>().raycastTarget = false;
         // The switch to the lobby waits for this tween's callback, so the text is back at normal
         // size first.
         iTween.ScaleTo(doingWhatText.gameObject, iTween.Hash("scale", Vector3.one, "time", 0.1, "oncomplete", new iTween.iTweenCallbackType((object a) => {

@@ -96,8 +96,14 @@ public class TopBar : MonoBehaviour, IUpdateSchedulable
         // while the timer runs. This method never hides the max label itself.
         if(LocalUser.Instance.life >= LobbyMeta.maxLife)
         {
-            lifeTimerText.gameObject.SetActive(false);
-            maxHealthTextObj.SetActive(true);
+            if (lifeTimerText != null)
+            {
+                lifeTimerText.gameObject.SetActive(false);
+            }
+            if (maxHealthTextObj != null)
+            {
+                maxHealthTextObj.SetActive(true);
+            }
         }
     }
 
@@ -105,7 +111,10 @@ public class TopBar : MonoBehaviour, IUpdateSchedulable
     {
         if (LocalUser.Instance.lifeTimer.running)
         {
-            maxHealthTextObj.SetActive(false);
+            if (maxHealthTextObj != null)
+            {
+                maxHealthTextObj.SetActive(false);
+            }
             lifeTimerText.gameObject.SetActive(true);
             double totalSec = LocalUser.Instance.lifeTimer.time;
             // Minutes do not wrap at an hour. For example 125 s shows "02:05" and 3700 s shows

@@ -29,8 +29,9 @@ public class BusinessTests
         Assert.Empty(Play.Take());
 
         var tools = Director.Instance.GetComponent<ZYTools>();
-        Object.DestroyImmediate(Director.Instance.gameObject);
         Object.DestroyImmediate(second);
+        Assert.True(BusinessManager.IsCanRate());
+        Object.DestroyImmediate(Director.Instance.gameObject);
         Assert.Null(tools.kOnRateBlock);
         Assert.False(BusinessManager.IsVideoAdAvailable() || BusinessManager.IsCanRate() || BusinessManager.IsLaunchBigPicEnable());
         BusinessManager.ShowAdCircle();

@@ -68,6 +68,11 @@ public class LobbyTests
         Assert.Equal("5", Play.Text("LifeText"));
         Assert.True(Play.Shown("MaxHealthText"));
         Assert.Null(Play.Text("LifeTimerText"));
+        var bare = new GameObject("BareTopBar").AddComponent<TopBar>();
+        bare.lifeText = bare.gameObject.AddComponent<UnityEngine.UI.Text>();
+        bare = Object.Instantiate(bare);
+        LocalUser.kOnLocalUserLifeChanged();
+        Assert.Equal("5", bare.lifeText.text);
         LocalUser.Instance.ChangeGem(3, true);
         Assert.Equal("1", Play.Text("GemText"));
     }

@@ -22,8 +22,8 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go)
 				go.DestroyTree();
-			else if (((Component)obj).gameObject.components.Contains((Component)obj))
-				((Component)obj).DestroyComponent();
+			else if (obj is Component c && c.gameObject.components.Contains(c))
+				c.DestroyComponent();
 		}
 
 		internal static void FlushDestroy()
