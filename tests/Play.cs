@@ -20,6 +20,8 @@ static class Play
     {
         foreach (var old in new MonoBehaviour[] { Director.Instance, AlertViewManager.Instance }.Where(o => o != null))
             Object.DestroyImmediate(old.gameObject);
+        // As after a restart, the last run's player saves nothing into the new data folder.
+        UpdateManager.UnscheduleUpdate(LocalUser.Instance);
         if (newData)
             Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         Application.systemLanguage = SystemLanguage.English;
