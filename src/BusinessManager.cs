@@ -620,8 +620,7 @@ public class BusinessManager : MonoBehaviour
 		}
 		tex.Apply();
 		Debug.Log("ShareGame go 5");
-		byte[] _data = tex.EncodeToPNG();
-		File.WriteAllBytes(filePath, _data);
+		File.WriteAllBytes(filePath, tex.EncodeToPNG());
 
 		if (!_isInited)
 		{
@@ -664,8 +663,7 @@ public class BusinessManager : MonoBehaviour
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		tex.Apply();
 		//保存截图
-		byte[] _data = tex.EncodeToPNG();
-		File.WriteAllBytes(filePath, _data);
+		File.WriteAllBytes(filePath, tex.EncodeToPNG());
 		Destroy(tex);
 
 		if (!_isInited)

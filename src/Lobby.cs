@@ -136,8 +136,7 @@ public class Lobby : Singleton<Lobby>, IUpdateSchedulable
             // Escape opens the exit dialog only when no other alert is on screen.
             if (AlertViewManager.Instance.GetCurrentAlertView() == null)
             {
-                var alert = AlertViewManager.Instance.GetAlertViewByName("ExitGameAlertView") as ExitGameAlertView;
-                AlertViewManager.Instance.ShowAlertView(alert);
+                AlertViewManager.Instance.ShowAlertView("ExitGameAlertView");
             }
         }
     }

@@ -24,8 +24,7 @@ public class ServiceManager : MonoBehaviour
 			string packageName = Application.identifier;
 			// Flag 0 asks for the package info with no extra sections.
 			AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
-			string versionCode = packageInfo.Get<int>("versionCode").ToString();
-			return versionCode;
+			return packageInfo.Get<int>("versionCode").ToString();
 		}
 
 		return "0";

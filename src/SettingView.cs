@@ -105,9 +105,8 @@ public class SettingView : AnimationAlertView
 
     public void OnRetryButtonClicked()
     {
-        int levelId = Battle.Instance.levelId;
         var enterLevelView = AlertViewManager.Instance.GetAlertViewByName("EnterLevelAlertView") as EnterLevelAlertView;
-        enterLevelView.levelId = levelId;
+        enterLevelView.levelId = Battle.Instance.levelId;
 
         // Shows the level entry dialog before this view hides.
         AlertViewManager.Instance.ShowAlertView(enterLevelView);
