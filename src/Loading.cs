@@ -47,9 +47,9 @@ public class Loading : Singleton<Loading>
 
         // The callback may set error before the coroutine finishes; the check below only sees it
         // after the yield returns.
-        yield return DynamicResourceManager.UpdateResource((error1) =>
+        yield return DynamicResourceManager.UpdateResource((updateError) =>
         {
-            error = error1;
+            error = updateError;
         });
 
         if (string.IsNullOrEmpty(error) == false)

@@ -71,7 +71,7 @@ public class ShopOfferButton : MonoBehaviour, IUpdateSchedulable
     }
     #endregion
 
-    #region Event Listenner
+    #region Event Listener
 
     void OnLocalUserShopOfferOver()
     {
